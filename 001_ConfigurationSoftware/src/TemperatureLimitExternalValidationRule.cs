@@ -1,0 +1,49 @@
+using System.Text.RegularExpressions;
+using System.Windows.Controls;
+using System.Globalization;
+
+namespace ConfigurationSoftware
+{
+    /// <summary>
+    /// Same as the internal limit rule but with a wider range and its own separate Fahrenheit flag.
+    /// </summary>
+    public class TemperatureLimitExternalValidationRule : ValidationRule
+    {
+        private static bool isFahrenheit = false;
+        public static void setFahrenheit(bool parameter)
+        {
+            isFahrenheit = parameter;
+        }
+        public override ValidationResult Validate(object value, CultureInfo cultureInfo)
+        {
+            // Celsius range is -80 to 60 inclusive.
+            int min = -80;
+            int max = 60;
+            if (value != null)
+            {
+                decimal? b = value as decimal?;
+                if (isFahrenheit)
+                {
+                    // Fahrenheit range is -122 to 140 inclusive, bounds included.
+                    if ((b >= -122) && (b <= 140))
+                    {
+                        if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                    }
+                }
+                else if ((b >= min) && (b <= max))
+                {
+                    // The value must also show no more than one decimal digit.
+                    if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                }
+            }
+            return new ValidationResult(false, "Parameters error");
+        }
+
+        private static bool IsDecimalLegal(string input)// 一位小数
+        {
+            string pattern = @"^[\-|0-9]+(.[0-9]{1})?$";
+            Regex regex = new Regex(pattern);
+            return regex.IsMatch(input);
+        }
+    }
+}

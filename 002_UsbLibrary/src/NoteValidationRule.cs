@@ -1,0 +1,26 @@
+using System.Globalization;
+using System.Windows.Controls;
+
+namespace UsbLibrary
+{
+    public class NoteValidationRule : ValidationRule
+    {
+        public override ValidationResult
+            Validate(object value, CultureInfo cultureInfo)
+        {
+            if (value != null)
+            {
+                // Only a boxed int from 0 to 60 inclusive passes; other types fail.
+                int? str = value as int?;
+                if (str != null)
+                {
+                    if ((str >= 0) && (str <= 60))
+                    {
+                        return new ValidationResult(true, null);
+                    }
+                }
+            }
+            return new ValidationResult(false, "请输入0到60的整数数字！");
+        }
+    }
+}

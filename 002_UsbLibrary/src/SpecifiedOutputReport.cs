@@ -1,0 +1,34 @@
+using System;
+
+namespace UsbLibrary
+{
+    public class SpecifiedOutputReport : OutputReport
+    {
+        public SpecifiedOutputReport(HIDDevice oDev)
+            : base(oDev)
+        {
+
+        }
+        /// <summary>
+        /// Copies data into Buffer from index 1 on; byte 0 keeps its value. data must be at least
+        /// as long as Buffer.
+        /// </summary>
+        public bool SendData(byte[] data)
+        {
+            byte[] arrData = Buffer;
+
+            for (int i = 1; i < arrData.Length; i++)
+            {
+                arrData[i] = data[i];
+            }
+
+            // Checked after copying, so longer data still fills the buffer but returns false.
+            if (arrData.Length < data.Length)
+            {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}
