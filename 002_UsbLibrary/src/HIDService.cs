@@ -626,8 +626,8 @@ namespace UsbLibrary
                         {
                             var list = new List<DataModel>();
                             // Every sample in the packet gets the same 32-bit little-endian value
-                            // from bytes 3 to 6. The two decoded values come from overlapping
-                            // offsets, 7 + 2i and 8 + 2i, so neighbouring samples share one byte.
+                            // from bytes 3 to 6. Sample i holds two 16-bit values at 7 + 4i and
+                            // 9 + 4i, so bytes 7 to 58 carry up to 13 samples.
                             for (var i = 0; i < ReceiveData[59]; i++)
                             {
                                 var datamodel = new DataModel(
@@ -635,8 +635,8 @@ namespace UsbLibrary
                                     ReceiveData[4] << 8 |
                                     ReceiveData[5] << 16 |
                                     ReceiveData[6] << 24,
-                                    ConvertByteToDecimal(ReceiveData, 7 + i * 2),
-                                    ConvertByteToDecimal(ReceiveData, 8 + i * 2));
+                                    ConvertByteToDecimal(ReceiveData, 7 + i * 4),
+                                    ConvertByteToDecimal(ReceiveData, 9 + i * 4));
                                 list.Add(datamodel);
                             }
                             OnDeviceDataArrived(this, list);
