@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace ConfigurationSoftware
+{
+    public partial class App : Application
+    {
+    }
+}
