@@ -43,7 +43,8 @@ namespace Tests
         {
             var configuration = new ConfigurationModel();
             Assert.Equal(99.5m, configuration.CelsiusToFahrenheit(37.5m));
-            Assert.Equal(37.5m, configuration.FahrenheitToCelsius(100.0m));
+            Assert.Equal(37.8m, configuration.FahrenheitToCelsius(100.0m));
+            Assert.Equal(37.7m, configuration.FahrenheitToCelsius(configuration.CelsiusToFahrenheit(37.7m)));
             Assert.Equal(-30.0m, configuration.FahrenheitToCelsius(-22.0m));
         }
 

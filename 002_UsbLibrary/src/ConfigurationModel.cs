@@ -754,9 +754,9 @@ namespace UsbLibrary
 
         public decimal FahrenheitToCelsius(decimal temperature)
         {
-            // Works in tenths and truncates toward zero at each integer step. For example, 100.0
-            // °F gives (1000 - 320) / 9 = 75, then 75 * 5 = 375, so 37.5 °C.
-            return new Decimal(((int)(temperature * new Decimal(10)) - 320) / 9 * 5) / new Decimal(10);
+            // Exact in decimal, rounded to tenths. For example, 100.0 °F gives 37.8 °C, and 99.5 °F
+            // gives back 37.5 °C.
+            return Math.Round((temperature - new Decimal(32)) * new Decimal(5) / new Decimal(9), 1);
         }
 
         public decimal CelsiusToFahrenheit(decimal temperature)
