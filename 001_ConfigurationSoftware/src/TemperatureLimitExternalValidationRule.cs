@@ -24,8 +24,8 @@ namespace ConfigurationSoftware
                 decimal? b = value as decimal?;
                 if (isFahrenheit)
                 {
-                    // Fahrenheit range is -122 to 140 inclusive, bounds included.
-                    if ((b >= -122) && (b <= 140))
+                    // Fahrenheit range is -112 to 140 inclusive, bounds included.
+                    if ((b >= -112) && (b <= 140))
                     {
                         if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
                     }

@@ -19,8 +19,9 @@ namespace UsbLibrary
         public override ValidationResult
             Validate(object value, CultureInfo cultureInfo)
         {
-            // Limits are inclusive; the Celsius maximum converts as 60 × 1.8 + 32 = 140 °F.
-            const int TEMPERATURE_MIN_FAHRENHEIT = -122;
+            // Limits are inclusive; the Celsius range converts as -80 × 1.8 + 32 = -112 °F and
+            // 60 × 1.8 + 32 = 140 °F.
+            const int TEMPERATURE_MIN_FAHRENHEIT = -112;
             const int TEMPERATURE_MAX_FAHRENHEIT = 140;
 
             const int TEMPERATURE_MIN_CELSIUS = -80;
