@@ -252,6 +252,17 @@ namespace Tests
         }
 
         [Fact]
+        public void AShortPayloadFillsTheStartOfAnOutputReport()
+        {
+            using (SpecifiedDevice device = SpecifiedDevice.FindSpecifiedDevice(0x1FC9, 0x0090))
+            {
+                var report = new SpecifiedOutputReport(device);
+                Assert.True(report.SendData(new byte[] { 0x00, 0xAA, 0x01 }));
+                Assert.Equal(new byte[] { 0x00, 0xAA, 0x01, 0, 0, 0, 0, 0, 0 }, report.Buffer);
+            }
+        }
+
+        [Fact]
         public void ReplyWithABadCheckByteAnswersFalse()
         {
             var reply = new byte[64];

@@ -10,19 +10,19 @@ namespace UsbLibrary
 
         }
         /// <summary>
-        /// Copies data into Buffer from index 1 on; byte 0 keeps its value. data must be at least
-        /// as long as Buffer.
+        /// Copies data into Buffer from index 1 on; byte 0 keeps its value. Shorter data leaves the
+        /// rest of Buffer as it was.
         /// </summary>
         public bool SendData(byte[] data)
         {
             byte[] arrData = Buffer;
 
-            for (int i = 1; i < arrData.Length; i++)
+            for (int i = 1; i < arrData.Length && i < data.Length; i++)
             {
                 arrData[i] = data[i];
             }
 
-            // Checked after copying, so longer data still fills the buffer but returns false.
+            // Longer data still fills the buffer but returns false.
             if (arrData.Length < data.Length)
             {
                 return false;
