@@ -575,13 +575,12 @@ namespace ConfigurationSoftware
                         {
                             List<DataModel> dataList = new List<DataModel>();
                             DataModel dataModel;
-                            // Byte 59 gives the record count. Each record i reads its two values
-                            // from bytes 7+2i and 8+2i. Those two-byte windows overlap, so
-                            // consecutive values share a byte. Every record gets the same 32-bit
-                            // little-endian value from bytes 3 to 6.
+                            // Byte 59 gives the record count. Record i holds two 16-bit values at
+                            // bytes 7+4i and 9+4i, so bytes 7 to 58 carry up to 13 records. Every
+                            // record gets the same 32-bit little-endian value from bytes 3 to 6.
                             for (int i = 0; i < ReceiveData[59]; i++)
                             {
-                                dataModel = new DataModel(ReceiveData[3] | (ReceiveData[4] << 8) | (ReceiveData[5] << 16) | (ReceiveData[6] << 24), ConvertByteToDecimal(ReceiveData, 7 + i * 2), ConvertByteToDecimal(ReceiveData, 8 + i * 2));
+                                dataModel = new DataModel(ReceiveData[3] | (ReceiveData[4] << 8) | (ReceiveData[5] << 16) | (ReceiveData[6] << 24), ConvertByteToDecimal(ReceiveData, 7 + i * 4), ConvertByteToDecimal(ReceiveData, 9 + i * 4));
                                 dataList.Add(dataModel);
                             }
                             OnDeviceDataArrived(this, dataList);
@@ -601,9 +600,7 @@ namespace ConfigurationSoftware
                     isValid = (ReceiveData[4] == Check_code_caculate(ReceiveData, 4)) && ReceiveData[2] == 0x00;
                     if (null != OnReplyOnCommandArrived)
                     {
-                        // The text is the not-cleared message whether the reply succeeded or not.
-                        // Only the success flag differs.
-                        HIDRelyMessage message = new HIDRelyMessage(isValid, (string)Application.Current.FindResource("ERROR_NOT_CLEAR"));
+                        HIDRelyMessage message = new HIDRelyMessage(isValid, (string)Application.Current.FindResource(isValid ? "SUCCESS" : "ERROR_NOT_CLEAR"));
                         OnReplyOnCommandArrived(this, message);
                     }
                     break;
