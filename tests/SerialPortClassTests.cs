@@ -99,7 +99,9 @@ namespace Tests
         {
             Assert.Equal("0A FF ", SerialPortClass.ByteToString(new byte[] { 0x0A, 0xFF }));
             Assert.Equal(new byte[] { 0x0A, 0xFF }, SerialPortClass.StringToByte("0A ff"));
+            Assert.Equal(new byte[] { 0x0A, 0xFF }, SerialPortClass.StringToByte("0A FF "));
             Assert.Equal(new byte[] { 0x0A, 0xFF, 0x10 }, SerialPortClass.strToToHexByte("0A FF10"));
+            Assert.Equal(new byte[] { 0x0A, 0x0F }, SerialPortClass.strToToHexByte("0A F"));
             Assert.Equal("0AFF", SerialPortClass.byteToHexStr(new byte[] { 0x0A, 0xFF }));
             Assert.Equal("", SerialPortClass.byteToHexStr(null));
         }

@@ -154,7 +154,6 @@ namespace ConfigurationSoftware
                     i = 0;
                     Result = 0;
                     Thread.Sleep(10);
-                    ReceiveEventFlag = false;
                     // Polls every 10 ms up to Overtime times; Overtime 50 waits roughly 500 ms
                     // plus the initial 10 ms for a full reply.
                     while ((i++) < Overtime)
@@ -200,9 +199,8 @@ namespace ConfigurationSoftware
         public static byte[] StringToByte(string InString)
         {
             string[] ByteStrings;
-            // A trailing or doubled space yields an empty token that Byte.Parse rejects with an
-            // exception.
-            ByteStrings = InString.Split(" ".ToCharArray());
+            // Empty tokens from a trailing or doubled space, as ByteToString leaves, are skipped.
+            ByteStrings = InString.Split(" ".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             byte[] ByteOut;
             ByteOut = new byte[ByteStrings.Length];
             for (int i = 0; i <= ByteStrings.Length - 1; i++)
@@ -220,13 +218,13 @@ namespace ConfigurationSoftware
         public static byte[] strToToHexByte(string hexString)
         {
             hexString = hexString.Replace(" ", "");
-            // An odd count of digits gets a space appended, and the last pair then holds that
-            // space when passed to Convert.ToByte.
+            // An odd count of digits gets a space appended, which is trimmed from the last pair, so
+            // the lone last digit is a byte of its own.
             if ((hexString.Length % 2) != 0)
                 hexString += " ";
             byte[] returnBytes = new byte[hexString.Length / 2];
             for (int i = 0; i < returnBytes.Length; i++)
-                returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2), 16);
+                returnBytes[i] = Convert.ToByte(hexString.Substring(i * 2, 2).Trim(), 16);
             return returnBytes;
         }
 
@@ -262,7 +260,7 @@ namespace ConfigurationSoftware
                     ManagementObjectCollection collection = searcher.Get();
                     foreach (ManagementObject device in collection)
                     {
-                        if ((device.Properties["Name"] != null))
+                        if ((device.Properties["Name"].Value != null))
                         {
                             string name = device.Properties["Name"].Value.ToString();
                             // Only entries whose name contains "COM" are considered serial ports.
@@ -270,7 +268,7 @@ namespace ConfigurationSoftware
                             {
                                 // Matches on manufacturer text plus the vendor and product IDs in
                                 // the device ID.
-                                if (device.Properties["Manufacturer"].Value.ToString().Contains("NXP") && device.Properties["DeviceID"].Value.ToString().Contains("1FC9") && device.Properties["DeviceID"].Value.ToString().Contains("009E"))
+                                if (Convert.ToString(device.Properties["Manufacturer"].Value).Contains("NXP") && device.Properties["DeviceID"].Value.ToString().Contains("1FC9") && device.Properties["DeviceID"].Value.ToString().Contains("009E"))
                                 {
                                     // Keeps only the text inside the parentheses, so "USB Serial
                                     // (COM3)" gives "COM3".
