@@ -11,10 +11,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed int passes; 0 to 255 is the range of one byte.
-                int? str = value as int?;
-                if (str != null)
+                int? number = value as int?;
+                if (number != null)
                 {
-                    if ((str >= 0) && (str < 256))
+                    if ((number >= 0) && (number < 256))
                     {
                         return new ValidationResult(true, null);
                     }

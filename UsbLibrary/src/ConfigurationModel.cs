@@ -735,20 +735,20 @@ namespace UsbLibrary
         {
             // Duration in days for 16000 records at Note seconds each, using integer division. For
             // example, Note 60 gives 960000 / 86400 = 11.
-            int param = (16000 * Note) / 60 / 60 / 24;
+            int recordingDays = (16000 * Note) / 60 / 60 / 24;
             if (DeviceType == DeviceType.TH1XD_EMR00)
             {
-                Days = param;
+                Days = recordingDays;
             }
             else if (IsExternalSensorEnabled)
             {
-                Days = param;
+                Days = recordingDays;
             }
             else
             {
                 // Without humidity or external readings, memory holds twice as many records, so
                 // the duration doubles.
-                Days = param * 2;
+                Days = recordingDays * 2;
             }
         }
 

@@ -11,10 +11,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed int from 0 to 30 inclusive passes; other types fail.
-                int? str = value as int?;
-                if (str != null)
+                int? number = value as int?;
+                if (number != null)
                 {
-                    if ((str >= 0) && (str <= 30))
+                    if ((number >= 0) && (number <= 30))
                     {
                         return new ValidationResult(true, null);
                     }

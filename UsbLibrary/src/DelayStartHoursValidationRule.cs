@@ -11,10 +11,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed int from 0 to 23 inclusive passes; other types fail.
-                int? str = value as int?;
-                if (str != null)
+                int? number = value as int?;
+                if (number != null)
                 {
-                    if ((str >= 0) && (str <= 23))
+                    if ((number >= 0) && (number <= 23))
                     {
                         return new ValidationResult(true, null);
                     }

@@ -11,10 +11,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed int from 0 to 59 inclusive passes; other types fail.
-                int? str = value as int?;
-                if (str != null)
+                int? number = value as int?;
+                if (number != null)
                 {
-                    if ((str >= 0) && (str <= 59))
+                    if ((number >= 0) && (number <= 59))
                     {
                         return new ValidationResult(true, null);
                     }

@@ -105,18 +105,18 @@ namespace UsbLibrary
             // Each HID input report holds a report ID in byte 0 and up to 8 payload bytes after
             // it, so only bytes 1 to 8 are copied. A report longer than 9 bytes would index past
             // the end of this 8-byte array and throw.
-            var DataRece = new Byte[8];
+            var payload = new Byte[8];
             for (var i = 1; i < e.data.Length; i++)
-                DataRece[i - 1] = e.data[i];
+                payload[i - 1] = e.data[i];
 
             // Payload chunks are appended to the static buffer until exactly 64 bytes have
             // gathered, for example eight reports of 8 bytes each. If the total ever skips past 64
             // without landing on it, the buffer is never parsed or reset.
-            var mm = new List<byte>();
-            mm.AddRange(RecieveDataBuffer);
-            mm.AddRange(DataRece);
-            RecieveDataBuffer = new byte[mm.Count];
-            mm.CopyTo(RecieveDataBuffer);
+            var received = new List<byte>();
+            received.AddRange(RecieveDataBuffer);
+            received.AddRange(payload);
+            RecieveDataBuffer = new byte[received.Count];
+            received.CopyTo(RecieveDataBuffer);
 
             // The check is for equality, not for "at least 64". Only a buffer of exactly 64 bytes
             // is parsed and then emptied for the next reply.
@@ -238,10 +238,10 @@ namespace UsbLibrary
                                 Encoding.ASCII.GetString(ReceiveData.Skip(13).Take(20).ToArray());
                             // This is a little-endian 32-bit value in bytes 33 to 36. For example,
                             // bytes 10 27 00 00 give 0x2710, which is 10000.
-                            deviceStatusModel.MaxOffset = (int) (ReceiveData[33] |
-                                                                 ReceiveData[34] << 8 |
-                                                                 ReceiveData[35] << 16 |
-                                                                 ReceiveData[36] << 24);
+                            deviceStatusModel.MaxOffset = (ReceiveData[33] |
+                                                           ReceiveData[34] << 8 |
+                                                           ReceiveData[35] << 16 |
+                                                           ReceiveData[36] << 24);
 
                             OnDeviceStatusArrived(this, deviceStatusModel);
                         }
@@ -388,10 +388,10 @@ namespace UsbLibrary
                                                        ReceiveData[32] << 8 |
                                                        ReceiveData[33] << 16 |
                                                        ReceiveData[34] << 24);
-                            var time = (Int32) (ReceiveData[35] |
-                                                ReceiveData[36] << 8 |
-                                                ReceiveData[37] << 16 |
-                                                ReceiveData[38] << 24);
+                            var time = (ReceiveData[35] |
+                                        ReceiveData[36] << 8 |
+                                        ReceiveData[37] << 16 |
+                                        ReceiveData[38] << 24);
                             // The delay is stored as total minutes. For example, 1530 minutes
                             // gives 1 day, 1 hour and 30 minutes.
                             configurationModel.DelayStartTime.Days = time/1440;
@@ -404,11 +404,11 @@ namespace UsbLibrary
                             // example, 0x8B is -5.5 and 0x10 is +8.
                             if ((ReceiveData[46] & 0x80) == 0x80)
                             {
-                                timezone = ((Double) (ReceiveData[46] & 0x7F) / 2.0D) * -1.0D;
+                                timezone = ((ReceiveData[46] & 0x7F) / 2.0D) * -1.0D;
                             }
                             else
                             {
-                                timezone = ((Double) ReceiveData[46]) / 2.0D;
+                                timezone = ReceiveData[46] / 2.0D;
                             }
                             configurationModel.TimeZone = timezone;
                             configurationModel.IsDisableStopFunction = ByteToBool(ReceiveData, 47);
@@ -709,10 +709,10 @@ namespace UsbLibrary
         {
             // The checksum is the XOR of bytes 0 to size - 1. For example, AA 01 gives AB, which
             // is the checksum GetDeviceInformation sends.
-            Byte data_temp = 0x00;
+            Byte checksum = 0x00;
             for (var i = 0; i < size; i++)
-                data_temp ^= data[i];
-            return data_temp;
+                checksum ^= data[i];
+            return checksum;
         }
 
         /// <summary>
@@ -850,28 +850,28 @@ namespace UsbLibrary
             }
 
             //resort send model .
-            String p1, p2, p3;
-            Int32 len, index;
-            p1 = deviceInformationModel.SerialNumber;
+            String serial, prefix, digits;
+            Int32 width, number;
+            serial = deviceInformationModel.SerialNumber;
 
-            p2 = p1.Substring(0, 3);
-            p3 = p1.Substring(3, p1.Length - 3);
+            prefix = serial.Substring(0, 3);
+            digits = serial.Substring(3, serial.Length - 3);
 
-            len = p3.Length;
-            index = Int32.Parse(p3);
-            index++;
+            width = digits.Length;
+            number = Int32.Parse(digits);
+            number++;
 
-            p3 = index.ToString();
+            digits = number.ToString();
 
-            while (len - p3.Length > 0)
+            while (width - digits.Length > 0)
             {
-                p3 = p3.Insert(0, "0");
+                digits = digits.Insert(0, "0");
             }
 
 
-            p1 = p2 + p3;
+            serial = prefix + digits;
 
-            deviceInformationModel.SerialNumber = p1;
+            deviceInformationModel.SerialNumber = serial;
 
             // The stop tag goes in byte 35 and the checksum of bytes 0 to 33 goes in byte 34.
             // Setting the stop tag first does not change the checksum, because byte 35 lies
@@ -1171,19 +1171,19 @@ namespace UsbLibrary
                 return;
             }
             // Unlike Unlock, this does not check for null, so a null PIN throws here.
-            Byte[] remark = Encoding.ASCII.GetBytes(pin_number);
-            if (remark.Length == 0)
+            Byte[] pin = Encoding.ASCII.GetBytes(pin_number);
+            if (pin.Length == 0)
             {
                 return;
             }
             int length;
-            if (remark.Length >= 5)
+            if (pin.Length >= 5)
             {
                 length = 5;
             }
             else
             {
-                length = remark.Length;
+                length = pin.Length;
             }
             SendDataBuffer[0] = START_TAG;
             SendDataBuffer[1] = LOCK_TAG;
@@ -1195,7 +1195,7 @@ namespace UsbLibrary
             }
             for (var i = 0; i < length; i++)
             {
-                SendDataBuffer[i + 2] = remark[i];
+                SendDataBuffer[i + 2] = pin[i];
             }
             SendDataBuffer[8] = STOP_TAG;
             SendDataBuffer[7] = Check_code_caculate(SendDataBuffer, 7);
@@ -1209,15 +1209,15 @@ namespace UsbLibrary
                 return;
             }
             if (pin_number == null) return;
-            Byte[] remark = Encoding.ASCII.GetBytes(pin_number);
-            if (remark.Length == 0)
+            Byte[] pin = Encoding.ASCII.GetBytes(pin_number);
+            if (pin.Length == 0)
             {
                 return;
             }
 
             int length;
-            if (remark.Length >= 5) length = 5;
-            else length = remark.Length;
+            if (pin.Length >= 5) length = 5;
+            else length = pin.Length;
 
             SendDataBuffer[0] = START_TAG;
             SendDataBuffer[1] = UNLOCK_TAG;
@@ -1227,7 +1227,7 @@ namespace UsbLibrary
             }
             for (var i = 0; i < length; i++)
             {
-                SendDataBuffer[i + 2] = remark[i];
+                SendDataBuffer[i + 2] = pin[i];
             }
             SendDataBuffer[8] = STOP_TAG;
             SendDataBuffer[7] = Check_code_caculate(SendDataBuffer, 7);

@@ -11,10 +11,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed int from 0 to 10 inclusive passes; other types fail.
-                int? str = value as int?;
-                if (str != null)
+                int? number = value as int?;
+                if (number != null)
                 {
-                    if ((str >= 0) && (str <= 10))
+                    if ((number >= 0) && (number <= 10))
                     {
                         return new ValidationResult(true, null);
                     }

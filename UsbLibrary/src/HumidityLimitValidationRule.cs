@@ -15,10 +15,10 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed decimal from 0 to 100 inclusive passes; other types fail.
-                decimal? str = value as decimal?;
-                if (str != null && (str >= HUMIDITY_MIN) && (str <= HUMIDITY_MAX))
+                decimal? number = value as decimal?;
+                if (number != null && (number >= HUMIDITY_MIN) && (number <= HUMIDITY_MAX))
                 {
-                    if (IsDecimalLegal(str.ToString()))
+                    if (IsDecimalLegal(number.ToString()))
                     {
                         return new ValidationResult(true, null);
                     }

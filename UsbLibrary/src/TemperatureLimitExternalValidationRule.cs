@@ -30,13 +30,13 @@ namespace UsbLibrary
             if (value != null)
             {
                 // Only a boxed decimal passes; other boxed types become null and fail.
-                decimal? str = value as decimal?;
+                decimal? number = value as decimal?;
 
                 if (isFahrenheit)
                 {
-                    if (str != null && (str >= TEMPERATURE_MIN_FAHRENHEIT) && (str <= TEMPERATURE_MAX_FAHRENHEIT))
+                    if (number != null && (number >= TEMPERATURE_MIN_FAHRENHEIT) && (number <= TEMPERATURE_MAX_FAHRENHEIT))
                     {
-                        if (IsDecimalLegal(str.ToString()))
+                        if (IsDecimalLegal(number.ToString()))
                         {
                             return new ValidationResult(true, null);
                         }
@@ -44,9 +44,9 @@ namespace UsbLibrary
                 }
                 else
                 {
-                    if (str != null && (str >= TEMPERATURE_MIN_CELSIUS) && (str <= TEMPERATURE_MAX_CELSIUS))
+                    if (number != null && (number >= TEMPERATURE_MIN_CELSIUS) && (number <= TEMPERATURE_MAX_CELSIUS))
                     {
-                        if (IsDecimalLegal(str.ToString()))
+                        if (IsDecimalLegal(number.ToString()))
                         {
                             return new ValidationResult(true, null);
                         }
