@@ -13,8 +13,8 @@ namespace ConfigurationSoftware
             if (value != null)
             {
                 // Non-int values become null and fail every comparison.
-                int? b = value as int?;
-                if ((b >= 0) && (b < 256))
+                int? number = value as int?;
+                if ((number >= 0) && (number < 256))
                 {
                     return new ValidationResult(true, null);
                 }

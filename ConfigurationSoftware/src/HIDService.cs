@@ -253,7 +253,7 @@ namespace ConfigurationSoftware
                             DeviceStatusModel deviceStatusModel = new DeviceStatusModel();
                             deviceStatusModel.IsValid = ByteToBool(ReceiveData, 3);
                             deviceStatusModel.DeviceStatus = (DeviceStatus)ReceiveData[4];
-                            deviceStatusModel.IsAlarming = (ReceiveData[5] == (byte)0 ? false : true);
+                            deviceStatusModel.IsAlarming = (ReceiveData[5] == NEGATIVE ? false : true);
                             deviceStatusModel.Battery = ReceiveData[6];
                             deviceStatusModel.DeviceDateTimeNow = GetDateTimeFromPacket(ReceiveData, 7);
                             deviceStatusModel.Alias = System.Text.Encoding.ASCII.GetString(ReceiveData.Skip(13).Take(20).ToArray());
@@ -336,7 +336,7 @@ namespace ConfigurationSoftware
                             // Byte 39 holds three states: 0 means alarm off, 1 means alarm on
                             // without sound, and any other value means alarm on with sound.
                             // SetConfiguration writes 0, 1 or 2 into the same byte.
-                            configurationModel.AlarmEnbled = (ReceiveData[39] == (byte)0 ? false : true);
+                            configurationModel.AlarmEnbled = (ReceiveData[39] == NEGATIVE ? false : true);
                             configurationModel.IsFahrenheit = ByteToBool(ReceiveData, 30);
 
                             if (configurationModel.AlarmEnbled)
@@ -374,7 +374,7 @@ namespace ConfigurationSoftware
                                     configurationModel.HighLimitHumidity2 = new decimal(2313);
                                     configurationModel.LowLimitHumidity2 = new decimal(2313);
                                 }
-                                configurationModel.SoundAlarmEnbled = (ReceiveData[39] == (byte)1 ? false : true);
+                                configurationModel.SoundAlarmEnbled = (ReceiveData[39] == POSSITIVE ? false : true);
                                 configurationModel.IntervalOfAlarm = ReceiveData[41] | (ReceiveData[42] << 8) | (ReceiveData[43] << 16) | (ReceiveData[44] << 24);
                                 configurationModel.AlarmMode =  (AlarmMode)ReceiveData[45];
                             }
@@ -636,10 +636,10 @@ namespace ConfigurationSoftware
         /// </summary>
         static byte Check_code_caculate(byte[] data, int size)
         {
-            byte temp = 0;
+            byte checksum = 0;
             // XOR of data[0..size-1]. For example, the bytes 0xaa and 0x01 give 0xab.
-            for (int i = 0; i < size; i++) temp = (byte)(temp ^ data[i]);
-            return temp;
+            for (int i = 0; i < size; i++) checksum = (byte)(checksum ^ data[i]);
+            return checksum;
         }
 
         /// <summary>
@@ -664,7 +664,7 @@ namespace ConfigurationSoftware
         /// </summary>
         static byte BoolToByte(bool b)
         {
-            return (b ? (byte)1 : (byte)0);
+            return (b ? POSSITIVE : NEGATIVE);
         }
 
         /// <summary>
@@ -673,7 +673,7 @@ namespace ConfigurationSoftware
         static bool ByteToBool(byte[] data, int offset)
         {
             // Only the value 1 counts as true. Values such as 2 or 0xff read as false.
-            return data[offset] == 1 ? true : false;
+            return data[offset] == POSSITIVE ? true : false;
         }
 
         /// <summary>
@@ -705,9 +705,8 @@ namespace ConfigurationSoftware
             // This is a signed little-endian 16-bit value in tenths. For example, 0x19 0xFF gives
             // -231, which returns -23.1. The float division can add rounding noise to the decimal
             // result.
-            short temp = (short)((data[offset + 1] << 8) + data[offset]);
-            decimal dc = Convert.ToDecimal(temp / 10.0f);
-            return dc;
+            short tenths = (short)((data[offset + 1] << 8) + data[offset]);
+            return Convert.ToDecimal(tenths / 10.0f);
         }
         #endregion
 
@@ -737,10 +736,10 @@ namespace ConfigurationSoftware
         {
             if (!CheckHIDDeviceFirst()) { return; }
             //======================================
-            byte[] tempBytes = System.Text.Encoding.ASCII.GetBytes(deviceInformationModel.SerialNumber);
+            byte[] serialNumber = System.Text.Encoding.ASCII.GetBytes(deviceInformationModel.SerialNumber);
             // Serial numbers shorter than 7 ASCII bytes are rejected without any reply event. Only
             // the first 8 bytes are sent.
-            if (tempBytes.Length < 7) return;
+            if (serialNumber.Length < 7) return;
 
             SendDataBuffer[0] = START_TAG;
             SendDataBuffer[1] = SET_DEVICE_INFORMATION_TAG;
@@ -760,8 +759,8 @@ namespace ConfigurationSoftware
             SendDataBuffer[24] = (deviceInformationModel.Calibration6);
             // The serial-number field is zeroed first so that a shorter serial does not inherit
             // bytes from an earlier command.
-            for (int i = 0; i < 8; i++) SendDataBuffer[25 + i] = (byte)0;
-            for (int i = 0; i < 8 && i < tempBytes.Length; i++) SendDataBuffer[25 + i] = tempBytes[i];
+            for (int i = 0; i < 8; i++) SendDataBuffer[25 + i] = 0;
+            for (int i = 0; i < 8 && i < serialNumber.Length; i++) SendDataBuffer[25 + i] = serialNumber[i];
             // The stop tag is written before the checksum, but the checksum covers only bytes 0 to
             // 33, so the order does not affect it.
             SendDataBuffer[35] = STOP_TAG;
@@ -819,22 +818,22 @@ namespace ConfigurationSoftware
             // Limits are sent as signed tenths, low byte first. For example, -5.5 becomes -55,
             // which is sent as 0xC9 0xFF. The cast to int truncates any further decimals, and
             // values outside the 16-bit range wrap.
-            SendDataBuffer[13] = (byte)((int)(configurationModel.HighLimitTemperature1 * (decimal)10));
-            SendDataBuffer[14] = (byte)((int)(configurationModel.HighLimitTemperature1 * (decimal)10) >> 8);
-            SendDataBuffer[15] = (byte)((int)(configurationModel.LowLimitTemperature1 * (decimal)10));
-            SendDataBuffer[16] = (byte)((int)(configurationModel.LowLimitTemperature1 * (decimal)10) >> 8);
-            SendDataBuffer[17] = (byte)((int)(configurationModel.HighLimitTemperature2 * (decimal)10));
-            SendDataBuffer[18] = (byte)((int)(configurationModel.HighLimitTemperature2 * (decimal)10) >> 8);
-            SendDataBuffer[19] = (byte)((int)(configurationModel.LowLimitTemperature2 * (decimal)10));
-            SendDataBuffer[20] = (byte)((int)(configurationModel.LowLimitTemperature2 * (decimal)10) >> 8);
-            SendDataBuffer[21] = (byte)((int)(configurationModel.HighLimitHumidity1 * (decimal)10));
-            SendDataBuffer[22] = (byte)((int)(configurationModel.HighLimitHumidity1 * (decimal)10) >> 8);
-            SendDataBuffer[23] = (byte)((int)(configurationModel.LowLimitHumidity1 * (decimal)10));
-            SendDataBuffer[24] = (byte)((int)(configurationModel.LowLimitHumidity1 * (decimal)10) >> 8);
-            SendDataBuffer[25] = (byte)((int)(configurationModel.HighLimitHumidity2 * (decimal)10));
-            SendDataBuffer[26] = (byte)((int)(configurationModel.HighLimitHumidity2 * (decimal)10) >> 8);
-            SendDataBuffer[27] = (byte)((int)(configurationModel.LowLimitHumidity2 * (decimal)10));
-            SendDataBuffer[28] = (byte)((int)(configurationModel.LowLimitHumidity2 * (decimal)10) >> 8);
+            SendDataBuffer[13] = (byte)((int)(configurationModel.HighLimitTemperature1 * 10));
+            SendDataBuffer[14] = (byte)((int)(configurationModel.HighLimitTemperature1 * 10) >> 8);
+            SendDataBuffer[15] = (byte)((int)(configurationModel.LowLimitTemperature1 * 10));
+            SendDataBuffer[16] = (byte)((int)(configurationModel.LowLimitTemperature1 * 10) >> 8);
+            SendDataBuffer[17] = (byte)((int)(configurationModel.HighLimitTemperature2 * 10));
+            SendDataBuffer[18] = (byte)((int)(configurationModel.HighLimitTemperature2 * 10) >> 8);
+            SendDataBuffer[19] = (byte)((int)(configurationModel.LowLimitTemperature2 * 10));
+            SendDataBuffer[20] = (byte)((int)(configurationModel.LowLimitTemperature2 * 10) >> 8);
+            SendDataBuffer[21] = (byte)((int)(configurationModel.HighLimitHumidity1 * 10));
+            SendDataBuffer[22] = (byte)((int)(configurationModel.HighLimitHumidity1 * 10) >> 8);
+            SendDataBuffer[23] = (byte)((int)(configurationModel.LowLimitHumidity1 * 10));
+            SendDataBuffer[24] = (byte)((int)(configurationModel.LowLimitHumidity1 * 10) >> 8);
+            SendDataBuffer[25] = (byte)((int)(configurationModel.HighLimitHumidity2 * 10));
+            SendDataBuffer[26] = (byte)((int)(configurationModel.HighLimitHumidity2 * 10) >> 8);
+            SendDataBuffer[27] = (byte)((int)(configurationModel.LowLimitHumidity2 * 10));
+            SendDataBuffer[28] = (byte)((int)(configurationModel.LowLimitHumidity2 * 10) >> 8);
             SendDataBuffer[30] = BoolToByte(configurationModel.IsFahrenheit);
             SendDataBuffer[31] = (byte)(configurationModel.Note);
             SendDataBuffer[32] = (byte)(configurationModel.Note >> 8);
@@ -846,9 +845,9 @@ namespace ConfigurationSoftware
             SendDataBuffer[38] = (byte)(configurationModel.DelayStartTime >> 24);
             // Byte 39 is 0 when the alarm is off, 2 when the alarm is on with sound, and 1 when
             // the alarm is on without sound. This matches the decoding in ParseDataPackage.
-            if (!configurationModel.AlarmEnbled) SendDataBuffer[39] = (byte)(0);
-            else if (configurationModel.SoundAlarmEnbled) SendDataBuffer[39] = (byte)(2);
-            else SendDataBuffer[39] = (byte)(1);
+            if (!configurationModel.AlarmEnbled) SendDataBuffer[39] = 0;
+            else if (configurationModel.SoundAlarmEnbled) SendDataBuffer[39] = 2;
+            else SendDataBuffer[39] = 1;
             SendDataBuffer[41] = (byte)(configurationModel.IntervalOfAlarm);
             SendDataBuffer[42] = (byte)(configurationModel.IntervalOfAlarm >> 8);
             SendDataBuffer[43] = (byte)(configurationModel.IntervalOfAlarm >> 16);
@@ -859,9 +858,9 @@ namespace ConfigurationSoftware
             SendDataBuffer[48] = BoolToByte(configurationModel.IsMarkEventEnabled);
 
             if (configurationModel.RecordMode == RecordMode.Continuous_FIFO)
-                SendDataBuffer[49] = (byte)1;
+                SendDataBuffer[49] = 1;
             else
-                SendDataBuffer[49] = (byte)0;
+                SendDataBuffer[49] = 0;
             SendDataBuffer[50] = BoolToByte(configurationModel.IsExternalSensorEnabled);
             SendDataBuffer[51] = BoolToByte(configurationModel.IsDisplayDuration);
 
@@ -896,20 +895,20 @@ namespace ConfigurationSoftware
         {
             if (!CheckHIDDeviceFirst()) { return; }
             //====================================
-            byte[] tempBytes = System.Text.Encoding.ASCII.GetBytes(remark);
+            byte[] remarkBytes = System.Text.Encoding.ASCII.GetBytes(remark);
             // An empty remark sends nothing and raises no reply.
-            if (tempBytes.Length == 0) return;
+            if (remarkBytes.Length == 0) return;
 
             int len;
-            if (tempBytes.Length >= 50) len = 50;
-            else len = tempBytes.Length;
+            if (remarkBytes.Length >= 50) len = 50;
+            else len = remarkBytes.Length;
 
             SendDataBuffer[0] = START_TAG;
             SendDataBuffer[1] = SET_REMARK_TAG;
             // The 50-byte remark field is padded with spaces (32) rather than NUL. Text longer
             // than 50 bytes is truncated.
-            for (int i = 7; i < 57; i++) SendDataBuffer[i] = (byte)32;
-            for (int i = 0; i < len; i++) SendDataBuffer[i + 7] = tempBytes[i];
+            for (int i = 7; i < 57; i++) SendDataBuffer[i] = 32;
+            for (int i = 0; i < len; i++) SendDataBuffer[i + 7] = remarkBytes[i];
             SendDataBuffer[58] = STOP_TAG;
             SendDataBuffer[57] = Check_code_caculate(SendDataBuffer, 57);
             //====================================

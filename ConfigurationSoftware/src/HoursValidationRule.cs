@@ -12,8 +12,8 @@ namespace ConfigurationSoftware
         {
             if (value!=null)
             {
-                int? b = value as int?;
-                if ((b >= 0) && (b <= 10))
+                int? number = value as int?;
+                if ((number >= 0) && (number <= 10))
                 {
                     return new ValidationResult(true, null);
                 }

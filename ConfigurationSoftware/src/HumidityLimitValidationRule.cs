@@ -14,10 +14,10 @@ namespace ConfigurationSoftware
             int max = 100;
             if (value != null)
             {
-                decimal? b = value as decimal?;
-                if ((b >= 0) && (b <= max))
+                decimal? number = value as decimal?;
+                if ((number >= 0) && (number <= max))
                 {
-                    if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                    if (IsDecimalLegal(number.ToString())) return new ValidationResult(true, null);
                 }
             }
             return new ValidationResult(false, "请输0到100的之前的数字！");

@@ -89,10 +89,10 @@ namespace ConfigurationSoftware
         /// </summary>
         private void Enter(object parameter)
         {
-            Window mainWindow = parameter as Window;
-            MainWindow window = new MainWindow();
-            mainWindow.Close();
-            window.Show();
+            Window languageWindow = parameter as Window;
+            MainWindow mainWindow = new MainWindow();
+            languageWindow.Close();
+            mainWindow.Show();
         }
     }
     public class LanguageItem

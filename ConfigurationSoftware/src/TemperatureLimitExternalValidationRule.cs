@@ -21,19 +21,19 @@ namespace ConfigurationSoftware
             int max = 60;
             if (value != null)
             {
-                decimal? b = value as decimal?;
+                decimal? number = value as decimal?;
                 if (isFahrenheit)
                 {
                     // Fahrenheit range is -112 to 140 inclusive, bounds included.
-                    if ((b >= -112) && (b <= 140))
+                    if ((number >= -112) && (number <= 140))
                     {
-                        if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                        if (IsDecimalLegal(number.ToString())) return new ValidationResult(true, null);
                     }
                 }
-                else if ((b >= min) && (b <= max))
+                else if ((number >= min) && (number <= max))
                 {
                     // The value must also show no more than one decimal digit.
-                    if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                    if (IsDecimalLegal(number.ToString())) return new ValidationResult(true, null);
                 }
             }
             return new ValidationResult(false, "Parameters error");

@@ -30,18 +30,18 @@ namespace ConfigurationSoftware
             {
                 // A value that is not a decimal becomes null, and comparisons against null are
                 // false, so it fails.
-                decimal? b = value as decimal?;
+                decimal? number = value as decimal?;
                 if (isFahrenheit)
                 {
                     // Fahrenheit range is -20.2 to 156.2 inclusive.
-                    if ((b >= -20.2M) && (b <= 156.2M))
+                    if ((number >= -20.2M) && (number <= 156.2M))
                     {
-                        if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                        if (IsDecimalLegal(number.ToString())) return new ValidationResult(true, null);
                     }
                 }
-                else if ((b >= min) && (b <= max))
+                else if ((number >= min) && (number <= max))
                 {
-                    if (IsDecimalLegal(b.ToString())) return new ValidationResult(true, null);
+                    if (IsDecimalLegal(number.ToString())) return new ValidationResult(true, null);
                 }
             }
             return new ValidationResult(false, "Parameters error");
